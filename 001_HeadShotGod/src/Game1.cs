@@ -1895,6 +1895,19 @@ namespace Head_Shot_God
                     new Vector2(Ghost[a].Image.Width / 2, Ghost[a].Image.Height / 2), 1, SpriteEffects.None, 0);
         }
 
+        void Highscores_Init()
+        {
+            // The rows shown are rebuilt from the table that Highscore.Sniper chooses. A name is drawn
+            // at 0.75 like the other columns, smaller only when it would not fit between the left edge
+            // of the safe area at x 128 and the column's end at x 540.
+            score[] table = Highscore.Sniper ? Highscore.Score_Sniper : Highscore.Score_Play;
+            for (int a = 0; a < table.Length; a++)
+            {
+                Highscore.Display[a] = table[a].Score.ToString();
+                Highscore.Scale[a] = Math.Min(0.75f, (540 - 128) / Font.MeasureString(table[a].Name).X);
+            }
+        }
+
         void Highscores_Nav()
         {
             Control = GamePad.GetState((PlayerIndex)Primary_Pad);

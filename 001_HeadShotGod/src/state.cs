@@ -11,7 +11,7 @@ namespace Head_Shot_God
         Load,
         Title,
         Play,
-        SDG,
+        MIROVIA,
         Splash,
         Highscores,
     }

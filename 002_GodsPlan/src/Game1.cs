@@ -1517,6 +1517,18 @@ namespace Gods_Plan
         //----------------------------------------------------------------------
         // Highscores
         //----------------------------------------------------------------------
+        private void Highscores_Init()
+        {
+            // The rows shown are rebuilt from the table that Highscore.Sniper chooses. A name is drawn
+            // at 0.75 like the other columns, smaller only when it would not fit between the left edge
+            // of the safe area at x 128 and the column's end at x 540.
+            score[] table = Highscore.Sniper == true ? Highscore.Score_Sniper : Highscore.Score_Play;
+            for (int i = 0; i < table.Length; i++)
+            {
+                Highscore.Display[i] = table[i].Score.ToString();
+                Highscore.Scale[i] = Math.Min(0.75f, (540 - 128) / Font.MeasureString(table[i].Name).X);
+            }
+        }
         private void Highscores_Nav()
         {
             // Read Controller

@@ -8,7 +8,7 @@ namespace Gods_Plan
         Load,
         Title,
         Play,
-        SDG,
+        MIROVIA,
         Splash,
         Highscores,
     }
