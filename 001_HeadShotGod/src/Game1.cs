@@ -1252,7 +1252,7 @@ namespace Head_Shot_God
                                         Ghost[Ghost.Count - 1].Life_Max = 120;
                                         Ghost[Ghost.Count - 1].Life = Ghost[Ghost.Count - 1].Life_Max;
                                     }
-                                    Ghost.Add(new ghost(image_bolt, new Vector2(128 + (Bolts * 20) + image_bolt.Width / 2, 72 + image_bolt.Height / 2), 1, 0, 5));
+                                    Ghost.Add(new ghost(image_bolt, new Vector2(128 + (Bolts * 25) + image_bolt.Width / 2, 72 + image_bolt.Height / 2), 1, 0, 5));
                                 }
 
                                 MySoundBank.PlayCue("place");

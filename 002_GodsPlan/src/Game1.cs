@@ -486,6 +486,11 @@ namespace Gods_Plan
         }
         private void Init_Title()
         {
+            // Music
+            Music.Stop(AudioStopOptions.Immediate);
+            Music = MySoundBank.GetCue("track0");
+            Music.Play();
+
             // Navigation
             Stage = -1;
             Score = 0;
@@ -1302,12 +1307,12 @@ namespace Gods_Plan
                                     // Points fall linearly from 200 for a dead-centre hit to 100
                                     // at the edge of the overlap. With maxdistance 60 and an
                                     // offset of 30, the hit scores 150.
-                                    Score_Target += (int)MathHelper.Lerp(200, 100, Math.Abs(Timer_List[i].Position.X - Person_List[x].X) / maxdistance);
+                                    Score_Target += (int)MathHelper.Lerp(200, 100, MathHelper.Clamp(Math.Abs(Timer_List[i].Position.X - Person_List[x].X), 0, maxdistance) / maxdistance);
                                     if (Score_Target > 99999) Score_Target = 99999;
                                     good += 1;
                                     // This adds the same accuracy value less 100, giving 0..100
                                     // per target. A 150-point hit adds 50.
-                                    percent += (int)MathHelper.Lerp(200, 100, Math.Abs(Timer_List[i].Position.X - Person_List[x].X) / maxdistance) - 100;
+                                    percent += (int)MathHelper.Lerp(200, 100, MathHelper.Clamp(Math.Abs(Timer_List[i].Position.X - Person_List[x].X), 0, maxdistance) / maxdistance) - 100;
                                     positiontarget = Timer_List[i].Position.X;
                                     Target_List.RemoveAt(y);
                                     break;
