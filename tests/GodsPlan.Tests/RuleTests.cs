@@ -1,14 +1,13 @@
 using System.Collections.Generic;
-using Gods_Plan;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, where a slip gives a wrong result.
+/// The rules of this game's levels that its jobs rest on.
 /// </summary>
-public class RuleTests
+public partial class RuleTests
 {
     [Fact]
     public void A_hit_past_the_distance_at_the_edge_of_the_window_scores_100_and_0_percent()
@@ -19,7 +18,7 @@ public class RuleTests
         {
             JobTests.Targets(run)[0].X = 600;
             JobTests.Targets(run)[1].X = 900;
-        }).Strike(() => 635).Until(() => ((List<timer>)run["Timer_List"]).Count == 0).Do(() =>
+        }).Strike(() => 635).Until(() => JobTests.Timers(run).Count == 0).Do(() =>
         {
             Assert.Single((List<int>)run["Target_List"]);
             Assert.Equal(100, (int)run["Score_Target"]);
@@ -53,32 +52,6 @@ public class RuleTests
         var run = new GameRun(new Game1());
         JobTests.Boot(run).Do(() => Assert.True(((Cue)run["Music"]).IsPlaying));
         JobTests.Play(run).Do(() => Assert.True(((Cue)run["Music"]).IsPlaying));
-        Assert.True(run.Run());
-    }
-
-    [Fact]
-    public void A_cancelled_name_box_enters_the_gamertag()
-    {
-        var run = new GameRun(new Game1(), trial: false);
-        float aim = 0;
-        JobTests.Boot(run);
-        JobTests.Play(run).Do(() =>
-        {
-            JobTests.Targets(run)[0].X = 400;
-            JobTests.Targets(run)[1].X = 900;
-        }).Strike(() => 400).Strike(() => 900)
-            .Until(() => (bool)run["Win"] && JobTests.People(run).Count == 0 && (int)run["Score"] == (int)run["Score_Target"])
-            .Press(Buttons.A).Until(() => run.Idle && run.State == "Play").Do(() =>
-        {
-            foreach (person walker in JobTests.People(run))
-                walker.Speed = 0;
-            aim = JobTests.Clear(JobTests.Targets(run));
-        });
-        for (int a = 0; a < 5; a++)
-            run.Strike(() => aim);
-        run.Until(() => (bool)run["Lose"] && (int)run["Score"] == (int)run["Score_Target"]).Press(Buttons.A).Until(() => Guide.IsVisible)
-            .Hold(Buttons.B).Until(() => run.State == "Highscores" && run.Idle)
-            .Do(() => Assert.Equal(System.Environment.UserName, ((highscore)run["Highscore"]).Score_Play[0].Name));
         Assert.True(run.Run());
     }
 }

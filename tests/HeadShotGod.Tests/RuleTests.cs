@@ -1,22 +1,21 @@
 using System.Collections.Generic;
 using System.Linq;
-using Head_Shot_God;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, where a slip gives a wrong result.
+/// The rules of this game's levels that its jobs rest on.
 /// </summary>
-public class RuleTests
+public partial class RuleTests
 {
     [Fact]
     public void A_hit_past_the_distance_at_the_edge_of_the_window_scores_100_and_0_percent()
     {
         var run = new GameRun(new Game1());
         JobTests.Boot(run);
-        JobTests.Play(run).Do(() => JobTests.Target(run).XPosition = 600).Strike(() => 635).Until(() => (bool)run["Win"]).Do(() =>
+        JobTests.Play(run).Do(() => JobTests.Place(JobTests.Targets(run)[0], 600)).Strike(() => 635).Until(() => (bool)run["Win"]).Do(() =>
         {
             Assert.Equal(100, (int)run["Score_Target"]);
             Assert.Equal(0, ((List<DamageNumber>)run["Num"])[0].Value);
@@ -58,28 +57,6 @@ public class RuleTests
             Assert.Equal(4, (int)run["Bolts"]);
             Assert.Equal(128 + 4 * 25 + bolt.Width / 2, spent.Position.X);
         });
-        Assert.True(run.Run());
-    }
-
-    [Fact]
-    public void A_cancelled_name_box_enters_the_gamertag()
-    {
-        var run = new GameRun(new Game1(), trial: false);
-        float aim = 0;
-        JobTests.Boot(run);
-        JobTests.Play(run).Do(() => aim = JobTests.Target(run).XPosition).Strike(() => aim)
-            .Until(() => (bool)run["Win"] && JobTests.People(run).Count == 0 && (int)run["Score"] == (int)run["Score_Target"])
-            .Press(Buttons.A).Until(() => run.Idle && run.State == "Play").Do(() =>
-        {
-            foreach (person walker in JobTests.People(run))
-                walker.Speed = 0;
-            aim = JobTests.Clear(new[] { JobTests.Target(run) });
-        });
-        for (int a = 0; a < 5; a++)
-            run.Strike(() => aim);
-        run.Until(() => (bool)run["Lose"] && (int)run["Score"] == (int)run["Score_Target"]).Press(Buttons.A).Until(() => Guide.IsVisible)
-            .Hold(Buttons.B).Until(() => run.State == "Highscores" && run.Idle)
-            .Do(() => Assert.Equal(System.Environment.UserName, ((highscore)run["Highscore"]).Score_Play[0].Name));
         Assert.True(run.Run());
     }
 }
