@@ -69,7 +69,7 @@ class GameRun : GameComponent
     public GameRun Frames(int count)
     {
         int left = count;
-        return Until(() => --left <= 0);
+        return Until(() => left-- <= 0);
     }
 
     /// <summary>

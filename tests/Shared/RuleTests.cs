@@ -18,4 +18,27 @@ public partial class RuleTests
             .Do(() => Assert.Equal(Environment.UserName, ((highscore)run["Highscore"]).Score_Play[0].Name));
         Assert.True(run.Run());
     }
+
+    [Fact]
+    public void The_stick_moves_the_pointer_which_wraps_between_x_128_and_1152()
+    {
+        var run = new GameRun(new Game1());
+        Func<float> pointer = () => (float)run["Pointer"];
+        float last = 0;
+        JobTests.Boot(run);
+        JobTests.Play(run).Do(() => last = pointer()).Stick(1, 0).Until(() =>
+        {
+            if (pointer() >= last)
+            {
+                last = pointer();
+                return false;
+            }
+            return true;
+        }).Do(() =>
+        {
+            Assert.InRange(last, 1137, 1152);
+            Assert.Equal(128, pointer());
+        }).Stick(-1, 0).Frames(1).Do(() => Assert.Equal(1152, pointer()));
+        Assert.True(run.Run());
+    }
 }
