@@ -1,10 +1,12 @@
 // Test of the jobs that both games do alike, shared by both test projects: each project compiles it with
-// its game's namespace, and its own part of JobTests starts a level of that game (Play).
+// its game's namespace, and its own part of JobTests says how a level of that game is started and read.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -64,9 +66,33 @@ public partial class JobTests
     internal static float Clear(IEnumerable<person> walkers) => Enumerable.Range(0, 100).Select(a => 140f + a * 10).First(x => walkers.All(walker => Math.Abs(X(walker) - x) > 45));
 
     /// <summary>
+    /// Stands the level's targets 500 pixels apart from x 400.
+    /// </summary>
+    internal static void Line_Up(GameRun run)
+    {
+        List<person> targets = Targets(run);
+        for (int a = 0; a < targets.Count; a++)
+            Place(targets[a], 400 + 500 * a);
+    }
+
+    /// <summary>
+    /// Strikes each target after the first, lined up.
+    /// </summary>
+    internal static GameRun Hit_The_Others(GameRun run)
+    {
+        for (int a = 1; a < Level_Targets; a++)
+        {
+            float x = 400 + 500 * a;
+            run.Strike(() => x);
+        }
+        return run;
+    }
+
+    /// <summary>
     /// Wins the level with a strike on each target and waits for its bonuses to be counted.
     /// </summary>
-    internal static GameRun WinLevel(GameRun run) => HitTargets(run).Until(() => (bool)run["Win"] && People(run).Count == 0 && (int)run["Score"] == (int)run["Score_Target"]);
+    internal static GameRun WinLevel(GameRun run) => Hit_The_Others(run.Do(() => Line_Up(run)).Strike(() => 400))
+        .Until(() => (bool)run["Win"] && People(run).Count == 0 && (int)run["Score"] == (int)run["Score_Target"]);
 
     /// <summary>
     /// Places the level's five strikes where they miss every target.
@@ -237,6 +263,43 @@ public partial class JobTests
         Boot(run);
         Play(run).Do(VirtualGamePad.Detach).Until(() => Guide.IsVisible)
             .Do(() => Assert.Equal("GAMEPAD 1 DISCONNECTED", (string)GameRun.Get(run["Error"], "Title")));
+        Assert.True(run.Run());
+    }
+
+    [Fact]
+    public void Play_scores_a_hit_by_accuracy_wins_counts_the_bonuses_and_A_goes_to_the_next_level_and_stage()
+    {
+        var run = new GameRun(new Game1());
+        int bolts = 5 - Level_Targets, survivors = 0;
+        person target = null;
+        Boot(run);
+        Play(run).Do(() =>
+        {
+            Line_Up(run);
+            target = Targets(run)[0];
+        }).Strike(() => 408).Until(() => Timers(run).Count == 0).Do(() =>
+        {
+            // 200 in the middle, down to 100 where the strike and the target stop overlapping.
+            float distance = ((Texture2D[])run["image_timer_point"])[0].Width / 2 + ((Texture2D[])run["image_person"])[target.Num].Width / 2;
+            int points = (int)MathHelper.Lerp(200, 100, Math.Abs((float)run["Pointer"] - X(target)) / distance);
+            Assert.Equal(points, (int)run["Score_Target"]);
+            Assert.Equal(points - 100, Percent(run));
+        });
+        Hit_The_Others(run).Until(() => (bool)run["Win"]).Do(() =>
+        {
+            Assert.Equal(bolts, (int)run["Bolts"]);
+            survivors = People(run).Count;
+        }).Until(() => (int)run["Bolts"] == 0 && People(run).Count == 0 && (int)run["Score"] == (int)run["Score_Target"]).Do(() =>
+        {
+            Assert.Equal(50 * bolts, (int)run["Bolt_Bonus"]);
+            Assert.Equal(50 * survivors, (int)run["Man_Bonus"]);
+        }).Press(Buttons.A).Until(() => run.Idle && run.State == "Play").Do(() =>
+        {
+            Assert.Equal(1, (int)run["Level"]);
+            Assert.Equal(1, (int)run["Stage"]);
+            Assert.False((bool)run["Win"]);
+            Assert.Equal(5, (int)run["Bolts"]);
+        });
         Assert.True(run.Run());
     }
 

@@ -10,6 +10,38 @@ using Xunit;
 public partial class RuleTests
 {
     [Fact]
+    public void A_hit_past_the_distance_at_the_edge_of_the_window_scores_100_and_0_percent()
+    {
+        var run = new GameRun(new Game1());
+        JobTests.Boot(run);
+        JobTests.Play(run).Do(() => JobTests.Line_Up(run)).Strike(() => 435).Until(() => JobTests.Timers(run).Count == 0).Do(() =>
+        {
+            Assert.Equal(JobTests.Level_Targets - 1, JobTests.Targets(run).Count);
+            Assert.Equal(100, (int)run["Score_Target"]);
+            Assert.Equal(0, JobTests.Percent(run));
+        });
+        Assert.True(run.Run());
+    }
+
+    [Fact]
+    public void Two_targets_in_one_strike_earn_the_double_bonus()
+    {
+        var run = new GameRun(new Game1());
+        JobTests.Play(JobTests.Two_Targets(JobTests.Boot(run))).Do(() =>
+        {
+            Assert.Equal(2, JobTests.Targets(run).Count);
+            JobTests.Targets(run).ForEach(target => JobTests.Place(target, 640));
+        }).Strike(() => 640).Until(() => (bool)run["Win"]).Do(() =>
+        {
+            var bonus = (bonus)run["Bonus"];
+            Assert.True(bonus.Active);
+            Assert.Same(run["image_double"], bonus.Image);
+            Assert.Equal(200 + 200 + 2 * 100, (int)run["Score_Target"]);
+        });
+        Assert.True(run.Run());
+    }
+
+    [Fact]
     public void A_cancelled_name_box_enters_the_gamertag()
     {
         var run = new GameRun(new Game1(), trial: false);
