@@ -17,12 +17,12 @@ public partial class JobTests
     /// <summary>
     /// How many targets the first level has.
     /// </summary>
-    internal const int Level_Targets = 2;
+    internal const int LevelTargets = 2;
 
     /// <summary>
     /// Every level has two targets.
     /// </summary>
-    internal static GameRun Two_Targets(GameRun run) => run;
+    internal static GameRun TwoTargets(GameRun run) => run;
 
     /// <summary>
     /// The percent shown for the first strike that hit.

@@ -17,12 +17,12 @@ public partial class JobTests
     /// <summary>
     /// How many targets the first level has.
     /// </summary>
-    internal const int Level_Targets = 1;
+    internal const int LevelTargets = 1;
 
     /// <summary>
     /// Readies the next level to have two targets, as after nine levels.
     /// </summary>
-    internal static GameRun Two_Targets(GameRun run) => run.Do(() => GameRun.Set(run.Game, "Point", 8));
+    internal static GameRun TwoTargets(GameRun run) => run.Do(() => GameRun.Set(run.Game, "Point", 8));
 
     /// <summary>
     /// The percent shown for the first strike that hit.

@@ -68,7 +68,7 @@ public partial class JobTests
     /// <summary>
     /// Stands the level's targets 500 pixels apart from x 400.
     /// </summary>
-    internal static void Line_Up(GameRun run)
+    internal static void LineUp(GameRun run)
     {
         List<person> targets = Targets(run);
         for (int a = 0; a < targets.Count; a++)
@@ -78,9 +78,9 @@ public partial class JobTests
     /// <summary>
     /// Strikes each target after the first, lined up.
     /// </summary>
-    internal static GameRun Hit_The_Others(GameRun run)
+    internal static GameRun HitTheOthers(GameRun run)
     {
-        for (int a = 1; a < Level_Targets; a++)
+        for (int a = 1; a < LevelTargets; a++)
         {
             float x = 400 + 500 * a;
             run.Strike(() => x);
@@ -91,7 +91,7 @@ public partial class JobTests
     /// <summary>
     /// Wins the level with a strike on each target and waits for its bonuses to be counted.
     /// </summary>
-    internal static GameRun WinLevel(GameRun run) => Hit_The_Others(run.Do(() => Line_Up(run)).Strike(() => 400))
+    internal static GameRun WinLevel(GameRun run) => HitTheOthers(run.Do(() => LineUp(run)).Strike(() => 400))
         .Until(() => (bool)run["Win"] && People(run).Count == 0 && (int)run["Score"] == (int)run["Score_Target"]);
 
     /// <summary>
@@ -270,12 +270,12 @@ public partial class JobTests
     public void Play_scores_a_hit_by_accuracy_wins_counts_the_bonuses_and_A_goes_to_the_next_level_and_stage()
     {
         var run = new GameRun(new Game1());
-        int bolts = 5 - Level_Targets, survivors = 0;
+        int bolts = 5 - LevelTargets, survivors = 0;
         person target = null;
         Boot(run);
         Play(run).Do(() =>
         {
-            Line_Up(run);
+            LineUp(run);
             target = Targets(run)[0];
         }).Strike(() => 408).Until(() => Timers(run).Count == 0).Do(() =>
         {
@@ -285,7 +285,7 @@ public partial class JobTests
             Assert.Equal(points, (int)run["Score_Target"]);
             Assert.Equal(points - 100, Percent(run));
         });
-        Hit_The_Others(run).Until(() => (bool)run["Win"]).Do(() =>
+        HitTheOthers(run).Until(() => (bool)run["Win"]).Do(() =>
         {
             Assert.Equal(bolts, (int)run["Bolts"]);
             survivors = People(run).Count;

@@ -14,9 +14,9 @@ public partial class RuleTests
     {
         var run = new GameRun(new Game1());
         JobTests.Boot(run);
-        JobTests.Play(run).Do(() => JobTests.Line_Up(run)).Strike(() => 435).Until(() => JobTests.Timers(run).Count == 0).Do(() =>
+        JobTests.Play(run).Do(() => JobTests.LineUp(run)).Strike(() => 435).Until(() => JobTests.Timers(run).Count == 0).Do(() =>
         {
-            Assert.Equal(JobTests.Level_Targets - 1, JobTests.Targets(run).Count);
+            Assert.Equal(JobTests.LevelTargets - 1, JobTests.Targets(run).Count);
             Assert.Equal(100, (int)run["Score_Target"]);
             Assert.Equal(0, JobTests.Percent(run));
         });
@@ -27,7 +27,7 @@ public partial class RuleTests
     public void Two_targets_in_one_strike_earn_the_double_bonus()
     {
         var run = new GameRun(new Game1());
-        JobTests.Play(JobTests.Two_Targets(JobTests.Boot(run))).Do(() =>
+        JobTests.Play(JobTests.TwoTargets(JobTests.Boot(run))).Do(() =>
         {
             Assert.Equal(2, JobTests.Targets(run).Count);
             JobTests.Targets(run).ForEach(target => JobTests.Place(target, 640));
