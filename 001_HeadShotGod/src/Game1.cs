@@ -2417,6 +2417,7 @@ namespace Head_Shot_God
                         if (!Storage_Container.FileExists(filename))
                         {
                             Stream stream1 = Storage_Container.CreateFile(filename);
+                            stream1.Close();
                             Create_Set();
                             SaveGameRequested = 30;
 

@@ -1876,6 +1876,7 @@ namespace Gods_Plan
                     if (Storage_Container.FileExists(filename) == false)
                     {
                         Stream stream = Storage_Container.CreateFile(filename);
+                        stream.Close();
                         Create_Set();
                         // A new save starts as an empty file with default tables. The 30-frame
                         // save request writes real content into it through SaveData.

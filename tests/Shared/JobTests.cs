@@ -137,6 +137,8 @@ public partial class JobTests
             Assert.Equal(0, (int)run["Primary_Pad"]);
             Assert.False((bool)run["Press_Start"]);
             Assert.Contains("<Name>........</Name>", File.ReadAllText(SaveFile(run)));
+            // The empty file that the first load made is closed, not left open after the save replaced it.
+            Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd"), handle => (new FileInfo(handle).LinkTarget ?? "").StartsWith(SaveFile(run)));
         }).Press(Buttons.Back).Do(() => Assert.True((bool)run["Press_Start"]));
         Assert.True(run.Run());
 
