@@ -2355,7 +2355,7 @@ namespace Head_Shot_God
                 IAsyncResult result = Storage_Device.BeginOpenContainer(File_Name, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = Storage_Device.EndOpenContainer(result);
+                using StorageContainer container = Storage_Device.EndOpenContainer(result);
 
                 result.AsyncWaitHandle.Close();
 
@@ -2366,7 +2366,7 @@ namespace Head_Shot_God
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
 
                 System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SaveGameData));
 
@@ -2380,6 +2380,7 @@ namespace Head_Shot_God
             }
             catch
             {
+                Error_Call((PlayerIndex)Primary_Pad, "Save Failed", "Your highscores could not be saved to the Storage Device", new List<string>(new string[] { "Ok" }), MessageBoxIcon.Warning);
             }
         }
         void LoadData()
@@ -2426,7 +2427,7 @@ namespace Head_Shot_God
                         }
                         else
                         {
-                            Stream stream2 = Storage_Container.OpenFile(filename, FileMode.Open);
+                            using Stream stream2 = Storage_Container.OpenFile(filename, FileMode.Open);
                             System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SaveGameData));
                             savegamedata = (SaveGameData)serializer.Deserialize(stream2);
                             Load_Set();
@@ -2440,6 +2441,9 @@ namespace Head_Shot_God
             }
             catch
             {
+                if (Storage_Container != null)
+                    Storage_Container.Dispose();
+
                 // The message depends on how far the load got: no container was opened, the
                 // container failed to open, or reading the file failed.
                 if (Container_Result == null)

@@ -1825,7 +1825,7 @@ namespace Gods_Plan
                 // blocks the frame on which the count reaches 1.
                 IAsyncResult result = Storage_Device.BeginOpenContainer(File_Name, null, null);
                 result.AsyncWaitHandle.WaitOne();
-                StorageContainer container = Storage_Device.EndOpenContainer(result);
+                using StorageContainer container = Storage_Device.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = File_Name + ".sav";
@@ -1833,7 +1833,7 @@ namespace Gods_Plan
                 // behind.
                 if (container.FileExists(filename)) { container.DeleteFile(filename); }
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
                 
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                 // The highscore tables are copied into the serialisable object just before
@@ -1845,6 +1845,7 @@ namespace Gods_Plan
             }
             catch
             {
+                Error_Call((PlayerIndex)Primary_Pad, "Save Failed", "Your highscores could not be saved to the Storage Device", new List<string> { "Ok" }, MessageBoxIcon.Warning);
             }
         }
         void LoadData()
@@ -1888,7 +1889,7 @@ namespace Gods_Plan
                     // Read Gamedata
                     else
                     {
-                        Stream stream = Storage_Container.OpenFile(filename, FileMode.Open);
+                        using Stream stream = Storage_Container.OpenFile(filename, FileMode.Open);
                         XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                         // This replaces the default arrays. Load_Set then indexes them by the
                         // highscore table length, so the saved file must hold at least 10 entries
@@ -1903,6 +1904,7 @@ namespace Gods_Plan
             }
             catch
             {
+                if (Storage_Container != null) Storage_Container.Dispose();
                 // The failure message depends on how far loading got. With no container request,
                 // the selector was cancelled or failed; with no container, the device went away
                 // mid-open; otherwise the file could not be read.
