@@ -1799,7 +1799,7 @@ namespace Gods_Plan
             {
                 // The message box is opened only when the Guide is free. A failure to open is
                 // swallowed and Requested stays true, so it retries every frame until it opens.
-                if (Guide.IsVisible == false && Error.Requested == true) { try { Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, MessageBoxIcon.Alert, null, null); Error.Requested = false; } catch { } }
+                if (Guide.IsVisible == false && Error.Requested == true) { try { Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, Error.Alert, null, null); Error.Requested = false; } catch { } }
                 if (Error.Requested == false && Error.Result.IsCompleted == true)
                 {
                     int? buttonpress = null;
