@@ -7,7 +7,7 @@ namespace Gods_Plan
         /// <summary>
         /// Life and Fade count separately: Life from 120, Fade from Fade_Max of 60.
         /// </summary>
-        public int Digit, Life = 120;
+        public int Value, Life = 120;
         public float Fade;
         public float X;
 
@@ -15,7 +15,7 @@ namespace Gods_Plan
 
         public FloatingNumber(int n, float x)
         {
-            Digit = n;
+            Value = n;
             X = x;
             Fade = Fade_Max;
         }

@@ -1497,7 +1497,7 @@ namespace Gods_Plan
         }
         private void Num_Draw()
         {
-            for (int i = 0; i < Num_List.Count; i++) spriteBatch.DrawString(Font2, Num_List[i].Digit.ToString() + "%", new Vector2(Num_List[i].X, 485f), Color.DarkRed * MathHelper.Lerp(0f, 1f, Num_List[i].Fade / Num_List[i].Fade_Max), 0f, new Vector2(Font2.MeasureString(Num_List[i].Digit.ToString() + "%").X / 2, 0f), 0.75f, SpriteEffects.None, 0f);
+            for (int i = 0; i < Num_List.Count; i++) spriteBatch.DrawString(Font2, Num_List[i].Value.ToString() + "%", new Vector2(Num_List[i].X, 485f), Color.DarkRed * MathHelper.Lerp(0f, 1f, Num_List[i].Fade / Num_List[i].Fade_Max), 0f, new Vector2(Font2.MeasureString(Num_List[i].Value.ToString() + "%").X / 2, 0f), 0.75f, SpriteEffects.None, 0f);
         }
         private void Ghost_Move()
         {

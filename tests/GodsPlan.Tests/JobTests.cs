@@ -27,7 +27,7 @@ public partial class JobTests
     /// <summary>
     /// The percent shown for the first strike that hit.
     /// </summary>
-    internal static int Percent(GameRun run) => ((List<FloatingNumber>)run["Num_List"])[0].Digit;
+    internal static int Percent(GameRun run) => ((List<FloatingNumber>)run["Num_List"])[0].Value;
 
     internal static List<person> People(GameRun run) => (List<person>)run["Person_List"];
 
