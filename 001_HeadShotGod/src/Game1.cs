@@ -586,20 +586,20 @@ namespace Head_Shot_God
             for (int a = 0; a < Max_People - Max_Targets; a++)
             {
                 int value;
-                bool test;
+                bool good;
                 do
                 {
-                    test = true;
+                    good = true;
                     value = MyMath.GetRandomInteger(0, image_person.Length - 1);
                     for (int b = 0; b < Target.Count; b++)
                     {
                         if (value == Target[b])
                         {
-                            test = false;
+                            good = false;
                             break;
                         }
                     }
-                } while (test == false);
+                } while (good == false);
                 Person.Add(new person(value));
             }
 
@@ -1067,7 +1067,7 @@ namespace Head_Shot_God
             // Each cover sits Duration_Max pixels from its neighbour, measured from the selected
             // one at x 640. Its scale drops by 0.0001 per pixel from centre, so a cover 300 pixels
             // off draws at 0.25 - 0.03 = 0.22.
-            int y3 = 0;
+            int incoming = 0;
             for (int a = 0; a < image_covers.Length; a++)
             {
                 // During a slide, the leaving cover shrinks from 0.3 toward its side scale and the
@@ -1100,15 +1100,15 @@ namespace Head_Shot_God
             else
             {
                 if (MIROVIA.Move_Speed < 0)
-                    y3 = MIROVIA.Image + 1;
+                    incoming = MIROVIA.Image + 1;
                 else
-                    y3 = MIROVIA.Image - 1;
-                if (y3 < 0)
-                    y3 = image_covers.Length - 1;
-                if (y3 > image_covers.Length - 1)
-                    y3 = 0;
-                spriteBatch.Draw(image_covers[y3], new Vector2(640 + (y3 * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0, new Vector2(image_covers[y3].Width / 2, image_covers[y3].Height / 2),
-                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (y3 * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                    incoming = MIROVIA.Image - 1;
+                if (incoming < 0)
+                    incoming = image_covers.Length - 1;
+                if (incoming > image_covers.Length - 1)
+                    incoming = 0;
+                spriteBatch.Draw(image_covers[incoming], new Vector2(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0, new Vector2(image_covers[incoming].Width / 2, image_covers[incoming].Height / 2),
+                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
             }
 
             for (int a = 0; a < image_covers.Length; a++)
@@ -1594,7 +1594,7 @@ namespace Head_Shot_God
 
         void Timer_Move()
         {
-            bool test = false;
+            bool bad_weather = false;
 
             for (int a = 0; a < Timer.Count; a++)
             {
@@ -1604,7 +1604,7 @@ namespace Head_Shot_God
                 // If any strike has less than 60 frames left, the cloud comes down. Once none
                 // does, the cloud returns above the screen.
                 if (Timer[a].Time < 60)
-                    test = true;
+                    bad_weather = true;
 
                 if (Timer[a].Time <= 0)
                 {
@@ -1617,8 +1617,8 @@ namespace Head_Shot_God
                     #region Check Collisions
                     // All hits from one strike are counted together, so several targets hit at
                     // once earn a combo bonus.
-                    int values = 0,
-                        chunks = 0;
+                    int hits = 0,
+                        percent = 0;
                     float location = 0;
                     bool lose = false;
                     for (int b = 0; b < Person.Count; b++)
@@ -1644,11 +1644,11 @@ namespace Head_Shot_God
                                     Score_Target += (int)MathHelper.Lerp(200, 100, MathHelper.Clamp(Math.Abs(Timer[a].Position.X - Person[b].XPosition), 0, distance) / distance);
                                     if (Score_Target > 99999)
                                         Score_Target = 99999;
-                                    values++;
+                                    hits++;
                                     // The percent adds up accuracy above the base 100. From the
                                     // 175 example it adds 75, and it is averaged over the hits
                                     // when the number is shown.
-                                    chunks += (int)MathHelper.Lerp(200, 100, MathHelper.Clamp(Math.Abs(Timer[a].Position.X - Person[b].XPosition), 0, distance) / distance) - 100;
+                                    percent += (int)MathHelper.Lerp(200, 100, MathHelper.Clamp(Math.Abs(Timer[a].Position.X - Person[b].XPosition), 0, distance) / distance) - 100;
                                     location = Timer[a].Position.X;
                                     // Only the first matching target entry is removed. A target
                                     // index that appears twice needs two separate hits.
@@ -1671,20 +1671,20 @@ namespace Head_Shot_God
                         Lose = true;
                         Shake_A = 15;
                     }
-                    if (values > 0)
-                        Num.Add(new DamageNumber(chunks / values, location));
+                    if (hits > 0)
+                        Num.Add(new DamageNumber(percent / hits, location));
                     // A multi-hit adds 100 per target on top of the accuracy points. Four or more
                     // targets share the quad banner.
-                    if (values > 1)
+                    if (hits > 1)
                     {
-                        if (values == 2)
+                        if (hits == 2)
                             Bonus = new bonus(image_double);
-                        if (values == 3)
+                        if (hits == 3)
                             Bonus = new bonus(image_triple);
-                        if (values > 3)
+                        if (hits > 3)
                             Bonus = new bonus(image_quad);
 
-                        Score_Target += (100 * values);
+                        Score_Target += (100 * hits);
                         Shake_B = 15;
                     }
                     // Win and Lose are set only once per level. A later strike that fires after
@@ -1715,7 +1715,7 @@ namespace Head_Shot_God
                     MySoundBank.PlayCue("thunder");
                 }
             }
-            if (test == true)
+            if (bad_weather == true)
                 Cloud_Target_Y = 0;
             else
                 Cloud_Target_Y = -image_cloud.Height;
@@ -2123,34 +2123,34 @@ namespace Head_Shot_God
         void Draw_Main_Menu_Short()
         {
             int x = 500;
-            int a = x + 30;
-            int b = 40;
-            int c = 400;
+            int text_x = x + 30;
+            int spacing = 40;
+            int y = 400;
 
-            spriteBatch.Draw(image_control_a, new Vector2(x, c), null, Color.White, 0, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Font, "Play", new Vector2(a, c), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(image_control_a, new Vector2(x, y), null, Color.White, 0, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font, "Play", new Vector2(text_x, y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
 
-            spriteBatch.Draw(image_control_y, new Vector2(x, c + b), null, Color.White, 0, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Font, "AldaTia", new Vector2(a, c + b), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(image_control_y, new Vector2(x, y + spacing), null, Color.White, 0, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font, "AldaTia", new Vector2(text_x, y + spacing), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
 
             if (Guide.IsTrialMode == true)
             {
-                spriteBatch.Draw(image_control_b, new Vector2(x, c + b * 2), null, Color.White, 0, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(image_control_b, new Vector2(x, y + spacing * 2), null, Color.White, 0, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1, SpriteEffects.None, 0);
                 if (Music_Is_On)
-                    spriteBatch.DrawString(Font, "Music (on)", new Vector2(a, c + b * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(Font, "Music (on)", new Vector2(text_x, y + spacing * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
                 else
-                    spriteBatch.DrawString(Font, "Music (off)", new Vector2(a, c + b * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(Font, "Music (off)", new Vector2(text_x, y + spacing * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
 
-                spriteBatch.Draw(image_control_x, new Vector2(x, c + b * 3), null, Color.White, 0, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1, SpriteEffects.None, 0);
-                spriteBatch.DrawString(Font, "Unlock Full Game", new Vector2(a, c + b * 3), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(image_control_x, new Vector2(x, y + spacing * 3), null, Color.White, 0, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1, SpriteEffects.None, 0);
+                spriteBatch.DrawString(Font, "Unlock Full Game", new Vector2(text_x, y + spacing * 3), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
             }
             else
             {
-                spriteBatch.Draw(image_control_b, new Vector2(x, c + b * 2), null, Color.White, 0, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(image_control_b, new Vector2(x, y + spacing * 2), null, Color.White, 0, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1, SpriteEffects.None, 0);
                 if (Music_Is_On)
-                    spriteBatch.DrawString(Font, "Music (on)", new Vector2(a, c + b * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(Font, "Music (on)", new Vector2(text_x, y + spacing * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
                 else
-                    spriteBatch.DrawString(Font, "Music (off)", new Vector2(a, c + b * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(Font, "Music (off)", new Vector2(text_x, y + spacing * 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
             }
 
 
@@ -2159,14 +2159,14 @@ namespace Head_Shot_God
         void Draw_Main_Menu_Long()
         {
             int x = 293;
-            int b = 40;
+            int spacing = 40;
             int y = 325;
-            int c;
+            int count;
             // The trial shows all 6 items. The full game hides the last one, "Unlock Full Game".
             if (Guide.IsTrialMode == true)
-                c = Menu_Items.Length;
+                count = Menu_Items.Length;
             else
-                c = Menu_Items.Length - 1;
+                count = Menu_Items.Length - 1;
 
             // The Sniper label is rewritten every frame, so it follows a purchase made while the
             // menu is open.
@@ -2175,20 +2175,20 @@ namespace Head_Shot_God
             else
                 Menu_Items[1] = "Sniper Mode";
 
-            for (int a = 0; a < c; a++)
+            for (int a = 0; a < count; a++)
             {
                 if (Menu_Items[a] == "Music")
                 {
                     if (Music_Is_On)
-                        spriteBatch.DrawString(Font, Menu_Items[a] + " (on)", new Vector2(x, a * b + y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(Font, Menu_Items[a] + " (on)", new Vector2(x, a * spacing + y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
                     else
-                        spriteBatch.DrawString(Font, Menu_Items[a] + " (off)", new Vector2(x, a * b + y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(Font, Menu_Items[a] + " (off)", new Vector2(x, a * spacing + y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
                 }
                 else
-                    spriteBatch.DrawString(Font, Menu_Items[a], new Vector2(x, a * b + y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(Font, Menu_Items[a], new Vector2(x, a * spacing + y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
 
                 if (a == Menu_Selection)
-                    spriteBatch.Draw(image_menu_pointer, new Vector2(x - image_menu_pointer.Width - 5 + (float)Math.Sin((double)Pulse), a * b + y - image_menu_pointer.Height / 2), Color.White);
+                    spriteBatch.Draw(image_menu_pointer, new Vector2(x - image_menu_pointer.Width - 5 + (float)Math.Sin((double)Pulse), a * spacing + y - image_menu_pointer.Height / 2), Color.White);
             }
         }
 
@@ -2417,8 +2417,8 @@ namespace Head_Shot_God
                         // and a save is queued to write them.
                         if (!Storage_Container.FileExists(filename))
                         {
-                            Stream stream1 = Storage_Container.CreateFile(filename);
-                            stream1.Close();
+                            Stream stream = Storage_Container.CreateFile(filename);
+                            stream.Close();
                             Create_Set();
                             SaveGameRequested = 30;
 
@@ -2427,12 +2427,12 @@ namespace Head_Shot_God
                         }
                         else
                         {
-                            using Stream stream2 = Storage_Container.OpenFile(filename, FileMode.Open);
+                            using Stream stream = Storage_Container.OpenFile(filename, FileMode.Open);
                             System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SaveGameData));
-                            savegamedata = (SaveGameData)serializer.Deserialize(stream2);
+                            savegamedata = (SaveGameData)serializer.Deserialize(stream);
                             Load_Set();
 
-                            stream2.Close();
+                            stream.Close();
                             Storage_Container.Dispose();
                             DataLoaded = true;
                         }

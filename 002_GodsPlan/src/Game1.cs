@@ -860,12 +860,12 @@ namespace Gods_Plan
             if (MIROVIA.Move_Duration == 0) spriteBatch.Draw(image_covers[MIROVIA.Image], new Vector2(640f, (float)y), null, Color.White, 0f, new Vector2(image_covers[MIROVIA.Image].Width / 2, image_covers[MIROVIA.Image].Height / 2), 0.3f, SpriteEffects.None, 0f);
             else
             {
-                int num;
-                if (MIROVIA.Move_Speed < 0) num = MIROVIA.Image + 1; else num = MIROVIA.Image - 1;
+                int incoming;
+                if (MIROVIA.Move_Speed < 0) incoming = MIROVIA.Image + 1; else incoming = MIROVIA.Image - 1;
                 // The incoming cover index wraps the same way the selection does.
-                if (num < 0) num = image_covers.Length - 1;
-                if (num > image_covers.Length - 1) num = 0;
-                spriteBatch.Draw(image_covers[num], new Vector2((float)(640 + (num * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[num].Width / 2, image_covers[num].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (num * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0f);
+                if (incoming < 0) incoming = image_covers.Length - 1;
+                if (incoming > image_covers.Length - 1) incoming = 0;
+                spriteBatch.Draw(image_covers[incoming], new Vector2((float)(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[incoming].Width / 2, image_covers[incoming].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0f);
             }
 
             // Selector
@@ -1702,46 +1702,46 @@ namespace Gods_Plan
         //----------------------------------------------------------------------
         private void Draw_Main_Menu_Short()
         {
-            int x1 = 500,
-                x2 = x1 + 30,
-                y = 40,
-                yy = 400;
-            spriteBatch.Draw(image_control_a, new Vector2(x1, yy), null, Color.White, 0f, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1f, SpriteEffects.None, 0f);
-            spriteBatch.DrawString(Font, "Play", new Vector2(x2, yy), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
-            spriteBatch.Draw(image_control_y, new Vector2(x1, yy + y), null, Color.White, 0f, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1f, SpriteEffects.None, 0f);
-            spriteBatch.DrawString(Font, "Tinderbox Studio", new Vector2(x2, yy + y), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+            int x = 500,
+                text_x = x + 30,
+                spacing = 40,
+                y = 400;
+            spriteBatch.Draw(image_control_a, new Vector2(x, y), null, Color.White, 0f, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1f, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(Font, "Play", new Vector2(text_x, y), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+            spriteBatch.Draw(image_control_y, new Vector2(x, y + spacing), null, Color.White, 0f, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1f, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(Font, "Tinderbox Studio", new Vector2(text_x, y + spacing), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
             if (Guide.IsTrialMode == true)
             {
-                spriteBatch.Draw(image_control_b, new Vector2(x1, yy + y * 2), null, Color.White, 0f, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1f, SpriteEffects.None, 0f);
-                if (Music_Is_On == true) spriteBatch.DrawString(Font, "Music (on)", new Vector2(x2, yy + y * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
-                else spriteBatch.DrawString(Font, "Music (off)", new Vector2(x2, yy + y * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(image_control_x, new Vector2(x1, yy + y * 3), null, Color.White, 0f, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1f, SpriteEffects.None, 0f);
-                spriteBatch.DrawString(Font, "Unlock Full Game", new Vector2(x2, yy + y * 3), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(image_control_b, new Vector2(x, y + spacing * 2), null, Color.White, 0f, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1f, SpriteEffects.None, 0f);
+                if (Music_Is_On == true) spriteBatch.DrawString(Font, "Music (on)", new Vector2(text_x, y + spacing * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                else spriteBatch.DrawString(Font, "Music (off)", new Vector2(text_x, y + spacing * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(image_control_x, new Vector2(x, y + spacing * 3), null, Color.White, 0f, new Vector2(image_control_x.Width / 2, image_control_x.Height / 2), 1f, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(Font, "Unlock Full Game", new Vector2(text_x, y + spacing * 3), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
             }
             else
             {
-                spriteBatch.Draw(image_control_b, new Vector2(x1, yy + y * 2), null, Color.White, 0f, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1f, SpriteEffects.None, 0f);
-                if (Music_Is_On == true) spriteBatch.DrawString(Font, "Music (on)", new Vector2(x2, yy + y * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
-                else spriteBatch.DrawString(Font, "Music (off)", new Vector2(x2, yy + y * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(image_control_b, new Vector2(x, y + spacing * 2), null, Color.White, 0f, new Vector2(image_control_b.Width / 2, image_control_b.Height / 2), 1f, SpriteEffects.None, 0f);
+                if (Music_Is_On == true) spriteBatch.DrawString(Font, "Music (on)", new Vector2(text_x, y + spacing * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                else spriteBatch.DrawString(Font, "Music (off)", new Vector2(text_x, y + spacing * 2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
             }
         }
         private void Draw_Main_Menu_Long()
         {
             int x = 293,
-                y = 40,
-                y2 = 325;
-            int num;
-            if (Guide.IsTrialMode == true) num = Menu_Items.Length;
-            else num = Menu_Items.Length - 1;
-            for (int i = 0; i < num; i++)
+                spacing = 40,
+                y = 325;
+            int count;
+            if (Guide.IsTrialMode == true) count = Menu_Items.Length;
+            else count = Menu_Items.Length - 1;
+            for (int i = 0; i < count; i++)
             {
                 if (Menu_Items[i] == "Music")
                 {
-                    if (Music_Is_On == true) spriteBatch.DrawString(Font, Menu_Items[i] + " (on)", new Vector2(x, i * y + y2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
-                    else spriteBatch.DrawString(Font, Menu_Items[i] + " (off)", new Vector2(x, i * y + y2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                    if (Music_Is_On == true) spriteBatch.DrawString(Font, Menu_Items[i] + " (on)", new Vector2(x, i * spacing + y), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                    else spriteBatch.DrawString(Font, Menu_Items[i] + " (off)", new Vector2(x, i * spacing + y), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
                 }
-                else spriteBatch.DrawString(Font, Menu_Items[i], new Vector2(x, i * y + y2), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
-                if (i == Menu_Selection) spriteBatch.Draw(image_menu_pointer, new Vector2(x - image_menu_pointer.Width - 5 + (float)Math.Sin(Pulse), i * y + y2 - image_menu_pointer.Height / 2), Color.White);
+                else spriteBatch.DrawString(Font, Menu_Items[i], new Vector2(x, i * spacing + y), Text_Color, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 1f, SpriteEffects.None, 0f);
+                if (i == Menu_Selection) spriteBatch.Draw(image_menu_pointer, new Vector2(x - image_menu_pointer.Width - 5 + (float)Math.Sin(Pulse), i * spacing + y - image_menu_pointer.Height / 2), Color.White);
             }
         }
         
