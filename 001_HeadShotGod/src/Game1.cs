@@ -337,7 +337,7 @@ namespace Head_Shot_God
             // state switch happens inside FadeScreen, at the moment the screen is fully black.
             FadeScreen();
             if (Fade > 0)
-                spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0, 1, (float)Fade / (float)Fade_Speed));
+                spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0, 1, (float)Fade / Fade_Speed));
 
             spriteBatch.End();
             base.Draw(gameTime);
@@ -885,7 +885,7 @@ namespace Head_Shot_God
             spriteBatch.Draw(image_title, Vector2.Zero, Color.White);
             if (Press_Start)
                 spriteBatch.DrawString(Font, "PRESS START", new Vector2(640, 600), Text_Color, 0, new Vector2(Font.MeasureString("PRESS START").X / 2,
-                    Font.MeasureString("0").Y / 2), 0.75f + ((float)Math.Sin((double)Pulse) / 20), SpriteEffects.None, 0);
+                    Font.MeasureString("0").Y / 2), 0.75f + ((float)Math.Sin(Pulse) / 20), SpriteEffects.None, 0);
             else if (DataLoaded && SaveGameRequested == 0)
             {
 
@@ -932,7 +932,7 @@ namespace Head_Shot_God
                 // whole multiple of both Speed_Dpad and Speed_LS, or the count skips past 0 and
                 // never finishes.
                 MIROVIA.Move_Duration -= Math.Abs(MIROVIA.Move_Speed);
-                MIROVIA.Move_Amount += (int)MIROVIA.Move_Speed;
+                MIROVIA.Move_Amount += MIROVIA.Move_Speed;
                 if (MIROVIA.Move_Duration == 0)
                 {
                     // A negative speed slides the covers left, which brings the next cover to the
@@ -1076,13 +1076,13 @@ namespace Head_Shot_God
                 {
                     if (a == MIROVIA.Image)
                         spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2),
-                            MathHelper.Lerp(0.25f - (.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), 0.3f, (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                            MathHelper.Lerp(0.25f - (.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), 0.3f, (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     else if (MIROVIA.Move_Amount < 0 && a == MIROVIA.Image + 1)
                         spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2),
-                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     else if (MIROVIA.Move_Amount > 0 && a == MIROVIA.Image - 1)
                         spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2),
-                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     else
                         spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0, 
                             new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2),
@@ -1108,7 +1108,7 @@ namespace Head_Shot_God
                 if (incoming > image_covers.Length - 1)
                     incoming = 0;
                 spriteBatch.Draw(image_covers[incoming], new Vector2(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0, new Vector2(image_covers[incoming].Width / 2, image_covers[incoming].Height / 2),
-                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                            MathHelper.Lerp(0.3f, 0.25f - (.0001f * Math.Abs(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
             }
 
             for (int a = 0; a < image_covers.Length; a++)
@@ -2188,7 +2188,7 @@ namespace Head_Shot_God
                     spriteBatch.DrawString(Font, Menu_Items[a], new Vector2(x, a * spacing + y), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
 
                 if (a == Menu_Selection)
-                    spriteBatch.Draw(image_menu_pointer, new Vector2(x - image_menu_pointer.Width - 5 + (float)Math.Sin((double)Pulse), a * spacing + y - image_menu_pointer.Height / 2), Color.White);
+                    spriteBatch.Draw(image_menu_pointer, new Vector2(x - image_menu_pointer.Width - 5 + (float)Math.Sin(Pulse), a * spacing + y - image_menu_pointer.Height / 2), Color.White);
             }
         }
 

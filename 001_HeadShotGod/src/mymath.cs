@@ -119,7 +119,7 @@ namespace Head_Shot_God
         public static Color Color_Pastel()
         {
             // Each channel is drawn from 128 to 255, keeping every component in the light half.
-            return new Color((byte)randomize.Next(128, 256), (byte)randomize.Next(128, 256), (byte)randomize.Next(128, 256));
+            return new Color(randomize.Next(128, 256), randomize.Next(128, 256), randomize.Next(128, 256));
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Head_Shot_God
         /// <returns>A random color</returns>
         public static Color Color_All()
         {
-            return new Color((byte)randomize.Next(0, 256), (byte)randomize.Next(0, 256), (byte)randomize.Next(0, 256));
+            return new Color(randomize.Next(0, 256), randomize.Next(0, 256), randomize.Next(0, 256));
         }
     }
 }

@@ -372,7 +372,7 @@ namespace Gods_Plan
             FadeScreen();
             // The fade overlay reaches full black at Fade = Fade_Speed, so each direction takes 15
             // frames.
-            if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0f, 1f, (float)Fade / (float)Fade_Speed));
+            if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0f, 1f, (float)Fade / Fade_Speed));
 
             spriteBatch.End();
 
@@ -436,7 +436,7 @@ namespace Gods_Plan
                 
                 // People
                 for (int i = 0; i < image_person.Length; i++) image_person[i] = Content.Load<Texture2D>("people/People" + (i + 1).ToString());
-                for (int i = 0; i < image_chunk.Length; i++) image_chunk[i] = Content.Load<Texture2D>("chunks/chunk" + (i).ToString());
+                for (int i = 0; i < image_chunk.Length; i++) image_chunk[i] = Content.Load<Texture2D>("chunks/chunk" + i.ToString());
                 
                 // Hazards
                 image_timer_point[0] = Content.Load<Texture2D>("timer_point0");
@@ -748,7 +748,7 @@ namespace Gods_Plan
             // Thumbnail strip: each of the 49 covers gets 1152/49 = 23 pixels (integer division),
             // drawn at 23/1280 of full size.
             MIROVIA.Width = 1152 / image_covers.Length;
-            MIROVIA.Scale = (float)MIROVIA.Width / (float)1280;
+            MIROVIA.Scale = MIROVIA.Width / 1280f;
         }
         private void MIROVIA_Nav()
         {
@@ -765,7 +765,7 @@ namespace Gods_Plan
             {
                 // A step ends only when Move_Duration lands exactly on 0, so Duration_Max must be
                 // a multiple of both move speeds.
-                MIROVIA.Move_Duration -= (int)Math.Abs(MIROVIA.Move_Speed);
+                MIROVIA.Move_Duration -= Math.Abs(MIROVIA.Move_Speed);
                 MIROVIA.Move_Amount += MIROVIA.Move_Speed;
                 if (MIROVIA.Move_Duration == 0)
                 {
@@ -849,15 +849,15 @@ namespace Gods_Plan
                     // Covers shrink by 0.0001 scale per pixel from screen centre, so one 200
                     // pixels away draws at 0.23. The centre and incoming covers blend toward 0.3
                     // as the step runs.
-                    if (i == MIROVIA.Image) spriteBatch.Draw(image_covers[i], new Vector2((float)(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), 0.3f, (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0f);
-                    else if (MIROVIA.Move_Amount < 0 && i == MIROVIA.Image + 1) spriteBatch.Draw(image_covers[i], new Vector2((float)(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0f);
-                    else if (MIROVIA.Move_Amount > 0 && i == MIROVIA.Image - 1) spriteBatch.Draw(image_covers[i], new Vector2((float)(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0f);
-                    else spriteBatch.Draw(image_covers[i], new Vector2((float)(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0f);
+                    if (i == MIROVIA.Image) spriteBatch.Draw(image_covers[i], new Vector2(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), 0.3f, (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0f);
+                    else if (MIROVIA.Move_Amount < 0 && i == MIROVIA.Image + 1) spriteBatch.Draw(image_covers[i], new Vector2(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0f);
+                    else if (MIROVIA.Move_Amount > 0 && i == MIROVIA.Image - 1) spriteBatch.Draw(image_covers[i], new Vector2(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0f);
+                    else spriteBatch.Draw(image_covers[i], new Vector2(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0f);
                 }
-                else spriteBatch.Draw(image_covers[i], new Vector2((float)(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0f);
+                else spriteBatch.Draw(image_covers[i], new Vector2(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0f, new Vector2(image_covers[i].Width / 2, image_covers[i].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + (i * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0f);
             }
             // The selected cover is drawn again at 0.3 so it sits on top of its neighbours.
-            if (MIROVIA.Move_Duration == 0) spriteBatch.Draw(image_covers[MIROVIA.Image], new Vector2(640f, (float)y), null, Color.White, 0f, new Vector2(image_covers[MIROVIA.Image].Width / 2, image_covers[MIROVIA.Image].Height / 2), 0.3f, SpriteEffects.None, 0f);
+            if (MIROVIA.Move_Duration == 0) spriteBatch.Draw(image_covers[MIROVIA.Image], new Vector2(640f, y), null, Color.White, 0f, new Vector2(image_covers[MIROVIA.Image].Width / 2, image_covers[MIROVIA.Image].Height / 2), 0.3f, SpriteEffects.None, 0f);
             else
             {
                 int incoming;
@@ -865,7 +865,7 @@ namespace Gods_Plan
                 // The incoming cover index wraps the same way the selection does.
                 if (incoming < 0) incoming = image_covers.Length - 1;
                 if (incoming > image_covers.Length - 1) incoming = 0;
-                spriteBatch.Draw(image_covers[incoming], new Vector2((float)(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount), (float)y), null, Color.White, 0f, new Vector2(image_covers[incoming].Width / 2, image_covers[incoming].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0f);
+                spriteBatch.Draw(image_covers[incoming], new Vector2(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, y), null, Color.White, 0f, new Vector2(image_covers[incoming].Width / 2, image_covers[incoming].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0f);
             }
 
             // Selector
@@ -882,7 +882,7 @@ namespace Gods_Plan
             spriteBatch.DrawString(Font, "BACK", new Vector2(128 + image_control_back.Width + 5, 648 - image_control_back.Height / 2 + 2), Color.White, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2f), 0.75f, SpriteEffects.None, 0f);
 
             // Zoomed
-            if (MIROVIA.Zoom_Timer > 0f) spriteBatch.Draw(image_covers[MIROVIA.Image], Vector2.Lerp(new Vector2(640f, (float)y), new Vector2(640f, 360f), MIROVIA.Zoom_Timer / MIROVIA.Zoom_Timer_Max), null, Color.White, 0f, new Vector2(image_covers[MIROVIA.Image].Width / 2, image_covers[MIROVIA.Image].Height / 2), MathHelper.Lerp(0.3f, 1f, MIROVIA.Zoom_Timer / MIROVIA.Zoom_Timer_Max), SpriteEffects.None, 0f);
+            if (MIROVIA.Zoom_Timer > 0f) spriteBatch.Draw(image_covers[MIROVIA.Image], Vector2.Lerp(new Vector2(640f, y), new Vector2(640f, 360f), MIROVIA.Zoom_Timer / MIROVIA.Zoom_Timer_Max), null, Color.White, 0f, new Vector2(image_covers[MIROVIA.Image].Width / 2, image_covers[MIROVIA.Image].Height / 2), MathHelper.Lerp(0.3f, 1f, MIROVIA.Zoom_Timer / MIROVIA.Zoom_Timer_Max), SpriteEffects.None, 0f);
         }
 
         //----------------------------------------------------------------------
@@ -1579,18 +1579,18 @@ namespace Gods_Plan
             {
                 for (int i = 0; i < Highscore.Score_Play.Length; i++)
                 {
-                    spriteBatch.DrawString(Font, Highscore.Score_Play[i].Name, new Vector2(540f, (float)((i * 30) + 325)), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Score_Play[i].Name).X, Font.MeasureString("0").Y / 2), Highscore.Scale[i], SpriteEffects.None, 0f);
-                    spriteBatch.DrawString(Font, Highscore.Display[i], new Vector2(640f, (float)((i * 30) + 325)), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Display[i]).X / 2f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
-                    spriteBatch.DrawString(Font, Highscore.Score_Play[i].Level.ToString(), new Vector2(740f, (float)((i * 30) + 325)), Color.Black, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(Font, Highscore.Score_Play[i].Name, new Vector2(540f, i * 30 + 325), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Score_Play[i].Name).X, Font.MeasureString("0").Y / 2), Highscore.Scale[i], SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(Font, Highscore.Display[i], new Vector2(640f, i * 30 + 325), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Display[i]).X / 2f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(Font, Highscore.Score_Play[i].Level.ToString(), new Vector2(740f, i * 30 + 325), Color.Black, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
                 }
             }
             else
             {
                 for (int i = 0; i < Highscore.Score_Sniper.Length; i++)
                 {
-                    spriteBatch.DrawString(Font, Highscore.Score_Sniper[i].Name, new Vector2(540f, (float)((i * 30) + 325)), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Score_Sniper[i].Name).X, Font.MeasureString("0").Y / 2), Highscore.Scale[i], SpriteEffects.None, 0f);
-                    spriteBatch.DrawString(Font, Highscore.Display[i], new Vector2(640f, (float)((i * 30) + 325)), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Display[i]).X / 2f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
-                    spriteBatch.DrawString(Font, Highscore.Score_Sniper[i].Level.ToString(), new Vector2(740f, (float)((i * 30) + 325)), Color.Black, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(Font, Highscore.Score_Sniper[i].Name, new Vector2(540f, i * 30 + 325), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Score_Sniper[i].Name).X, Font.MeasureString("0").Y / 2), Highscore.Scale[i], SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(Font, Highscore.Display[i], new Vector2(640f, i * 30 + 325), Color.Black, 0f, new Vector2(Font.MeasureString(Highscore.Display[i]).X / 2f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
+                    spriteBatch.DrawString(Font, Highscore.Score_Sniper[i].Level.ToString(), new Vector2(740f, i * 30 + 325), Color.Black, 0f, new Vector2(0f, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0f);
                 }
             }
 
@@ -1808,7 +1808,7 @@ namespace Gods_Plan
                     if (Error.Title == "WARNING")
                     {
                         buttonpress = Guide.EndShowMessageBox(Error.Result);
-                        if (buttonpress != null) { if (buttonpress == 1) { { player.Stop(); FadeTo(state.Title); } } }
+                        if (buttonpress != null) { if (buttonpress == 1) { player.Stop(); FadeTo(state.Title); } }
                     }
                     else if (Error.Title == "Select Storage Device" || Error.Title == "Memory Unit Removed") { if (Error.Title == "Memory Unit Removed") Error.No_Load = true; DataLoaded = false; StorageDeviceSelected = false; }
                     else Guide.EndShowMessageBox(Error.Result);
