@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Media;
 namespace Head_Shot_God
 {
     /// <summary>
-    /// A damage figure that rises from a fixed horizontal position and fades after it is created.
+    /// A strike's accuracy percent, shown where the strike fell, that holds and then fades.
     /// </summary>
     class DamageNumber
     {

@@ -10,8 +10,8 @@ using System.Xml.Serialization;
 namespace Head_Shot_God
 {
     /// <summary>
-    /// Settings and per-frame state for the sniper scope; the initialised values act as fixed
-    /// limits.
+    /// Settings and per-frame state for the gallery of the studio's games; the initialised values
+    /// act as fixed limits.
     /// </summary>
     class ScopeControls
     {
