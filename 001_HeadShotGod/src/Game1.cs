@@ -483,7 +483,7 @@ namespace Head_Shot_God
             // Stages cycle 0,1,2,3,0 and index the background, foreground and Stage_Y arrays,
             // which all have 4 entries. Stage starts at -1 so the first level uses stage 0.
             Stage++;
-            if (Stage == 4)
+            if (Stage == image_background.Length)
                 Stage = 0;
 
             Bolt_Bonus = 0;
@@ -560,7 +560,7 @@ namespace Head_Shot_God
                 // After size 8 it wraps to 0 and adds a target. Past 5 targets it goes back to 1
                 // target and adds 60 frames, one more second, to every strike delay.
                 Point++;
-                if (Point == 9)
+                if (Point == image_timer_point.Length)
                 {
                     Point = 0;
                     Max_Targets++;

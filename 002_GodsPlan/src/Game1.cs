@@ -520,7 +520,7 @@ namespace Gods_Plan
             Stage += 1;
             // The stage cycles through 0..3, matching the four backgrounds, foregrounds and
             // Stage_Y ground lines.
-            if (Stage == 4) Stage = 0;
+            if (Stage == image_background.Length) Stage = 0;
 
             // Counter
             Bolt_Bonus = 0;
